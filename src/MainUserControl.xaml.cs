@@ -2200,13 +2200,14 @@ namespace Darkpit
 
 
         /// <summary>
-        /// On a successful load the input is re-enabled only if it was hidden, such as after a
-        /// death. A loaded game is never shown as won.
+        /// A successful load clears the game-over flag, and the input is re-enabled only if it was
+        /// hidden, such as after a death. A loaded game is never shown as won.
         /// </summary>
         internal void LoadGame()
         {
             if (verb_load())
             {
+                adventureIsOver = false;
                 if (textBox1.Visibility != Visibility.Visible)
                 {
                     textBox1.Visibility = Visibility.Visible;
@@ -2551,8 +2552,8 @@ namespace Darkpit
         }
 
         /// <summary>
-        /// Ends play by hiding input and disabling saving. Save and load can still change the state
-        /// afterward.
+        /// Ends play by hiding input and disabling saving. A successful load makes the game
+        /// playable again.
         /// </summary>
         private void adventure_over()
         {
