@@ -2298,6 +2298,7 @@ namespace Darkpit
                 }
                 catch (Exception e)
                 {
+                    file.Close();
                     szActionDescription += "Error reading \"" + filename + "\":\n" + e.Message + "\n";
                     // A read error ends the adventure, since the objects may be only partly
                     // overwritten.
