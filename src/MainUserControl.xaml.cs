@@ -344,12 +344,12 @@ namespace Darkpit
                         if (ob[4].room == ob[3].room)
                         {
                             ob[19].room = ob[3].room;		// put tunnel here
-                            ob[3].room = -4;		            // remove cavein from game
+                            ob[3].room = LIMBO;		            // remove cavein from game
                         }
                         // The stick and the fuse cord are gone after any explosion that the player
                         // survives.
-                        ob[4].room = -4;		// remove paper-wrapped stick and dynamite from game
-                        ob[17].room = -4;		// remove cord from game
+                        ob[4].room = LIMBO;		// remove paper-wrapped stick and dynamite from game
+                        ob[17].room = LIMBO;		// remove cord from game
                     }
                 }
             }
