@@ -175,7 +175,7 @@ namespace Darkpit
             ob[19] = new adventure_object(this, "tunnel in the floor", "a tunnel in the floor, opened by a recent explosion.", adventure_object.TakeType.CantBeMoved);
 
             int i, j;
-            bool bInvalid;
+            bool bFoundEmptyRoom;
             for (i = 1; i < ob.Length; i++)             // note: ob[0] was made a dummy
             {
                 // randomly put the objects in empty places, except those that start out of play
@@ -184,14 +184,14 @@ namespace Darkpit
                 if ((i != 4) && (i != 5) && (i != 14) && (i <= 16))
                 {
                     j = IN_PACK;
-                    bInvalid = false;
-                    while (!bInvalid)
+                    bFoundEmptyRoom = false;
+                    while (!bFoundEmptyRoom)
                     {
                         // Upper bound is exclusive, so only grid rooms 0 to 24; the well rooms 25
                         // and 26 are never chosen.
                         j = rnd.Next(0, 25);
                         if (FirstObjectInRoom(j) == 0)
-                            bInvalid = true;
+                            bFoundEmptyRoom = true;
 
                     }
                     ob[i].room = j;
